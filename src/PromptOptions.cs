@@ -1,12 +1,112 @@
 namespace Teigha.EditorInput
 {
 using System;
+using System.Diagnostics;
 using System.Runtime.InteropServices;
-using Teigha.GraphicsSystem;
 using Teigha.Geometry;
-using Teigha.Runtime;
 
 using OdString = System.String;
+
+/// <summary>
+/// Base of the options for prompting input in editor: the message, its keywords and the default
+/// value.
+/// </summary>
+public unsafe abstract class PromptOptions
+{
+  OdString m_message;
+  KeywordCollection m_keywords;
+  object m_defaultValue;
+  bool m_useDefaultValue;
+  bool m_readOnly;
+
+  protected internal PromptOptions(OdString messageAndKeywords, OdString globalKeywords)
+  {
+    log(messageAndKeywords, globalKeywords);
+    PromptParser parser = new PromptParser();
+    parser.Parse(messageAndKeywords, globalKeywords);
+    m_message = parser.Prompt;
+    m_keywords = parser.Keywords;
+  }
+
+  protected internal PromptOptions(OdString message)
+  {
+    log(message);
+    m_message = message;
+  }
+
+  /// <summary>
+  /// For a prompt that already runs on the caller's side: the options are read-only.
+  /// </summary>
+  internal PromptOptions(char* promptString, char* pKeywords, object defVal)
+    : this(promptString, pKeywords)
+  {
+    m_defaultValue = defVal;
+  }
+
+  internal PromptOptions(char* promptString, char* pKeywords)
+  {
+    log(new string(promptString), new string(pKeywords));
+    m_message = new string(promptString);
+    m_readOnly = true;
+  }
+
+  /// <summary>
+  /// Writes one trace line: the class's name and the arguments as given.
+  /// </summary>
+  private protected void log(params object[] args)
+  {
+    Trace.WriteLine(string.Join(", ", args), GetType().Name);
+  }
+
+  private protected void throwIfReadOnly()
+  {
+    if (m_readOnly)
+    {
+      throw new InvalidOperationException("The prompt options are read-only");
+    }
+  }
+
+  private protected object DefaultValueWorker
+  {
+    set
+    {
+      throwIfReadOnly();
+      m_defaultValue = value;
+    }
+  }
+
+  /// <summary>
+  /// Flag whether the DefaultValue member is returned if no input is detected.
+  /// </summary>
+  public bool UseDefaultValue
+  {
+    [return: MarshalAs(UnmanagedType.U1)]
+    get
+    {
+      return m_useDefaultValue;
+    }
+    [param: MarshalAs(UnmanagedType.U1)]
+    set
+    {
+      throwIfReadOnly();
+      m_useDefaultValue = value;
+    }
+  }
+}
+
+/// <summary>
+/// The bits of PromptEditorOptions' flags, as its getters read them.
+/// </summary>
+internal static class PromptEditorOptionsInternal
+{
+  public const int kGetNone = 1 << 0;
+  public const int kGetZero = 1 << 1;
+  public const int kGetNegative = 1 << 2;
+  public const int kGetLimitedDist = 1 << 3;
+  public const int kDashedLine = 1 << 5;
+  public const int kGetOnly2d = 1 << 6;
+  public const int kGetArbitrary = 1 << 7;
+}
 
 /// <summary>
 /// Options for prompting input in editor.
@@ -594,6 +694,18 @@ public class PromptCornerOptions : PromptEditorOptions
 /// </summary>
 public class PromptPointOptions : PromptCornerOptions
 {
+  public PromptPointOptions(OdString messageAndKeywords, OdString globalKeywords) :
+    base(messageAndKeywords, globalKeywords, new Point3d(0, 0, 0))
+  {
+    log(messageAndKeywords, globalKeywords);
+  }
+
+  public PromptPointOptions(OdString message) :
+    base(message, new Point3d(0, 0, 0))
+  {
+    log(message);
+  }
+
   /// <summary>
   /// Write-only. This field is separate from PromptDistanceOptions' flag of the same name.
   /// </summary>
