@@ -45,8 +45,8 @@ public unsafe abstract class PromptOptions
 
   internal PromptOptions(char* promptString, char* pKeywords)
   {
-    log(new string(promptString), new string(pKeywords));
     m_message = new string(promptString);
+    log(m_message, new string(pKeywords));
     m_readOnly = true;
   }
 
