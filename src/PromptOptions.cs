@@ -5,21 +5,19 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using Teigha.Geometry;
 
-using OdString = System.String;
-
 /// <summary>
 /// Base of the options for prompting input in editor: the message, its keywords and the default
 /// value.
 /// </summary>
 public unsafe abstract class PromptOptions
 {
-  OdString m_message;
+  string m_message;
   KeywordCollection m_keywords;
   object m_defaultValue;
   bool m_useDefaultValue;
   bool m_readOnly;
 
-  protected internal PromptOptions(OdString messageAndKeywords, OdString globalKeywords)
+  protected internal PromptOptions(string messageAndKeywords, string globalKeywords)
   {
     log(messageAndKeywords, globalKeywords);
     PromptParser parser = new PromptParser();
@@ -28,7 +26,7 @@ public unsafe abstract class PromptOptions
     m_keywords = parser.Keywords;
   }
 
-  protected internal PromptOptions(OdString message)
+  protected internal PromptOptions(string message)
   {
     log(message);
     m_message = message;
@@ -121,7 +119,7 @@ public unsafe abstract class PromptEditorOptions : PromptOptions
   /// round-trip.
   /// </summary>
   int m_iFlags;
-  protected internal PromptEditorOptions(OdString messageAndKeywords, OdString globalKeywords)
+  protected internal PromptEditorOptions(string messageAndKeywords, string globalKeywords)
     : base(messageAndKeywords, globalKeywords)
   {
     log(messageAndKeywords, globalKeywords);
@@ -130,7 +128,7 @@ public unsafe abstract class PromptEditorOptions : PromptOptions
     m_iFlags = 1;
   }
 
-  protected internal PromptEditorOptions(OdString message)
+  protected internal PromptEditorOptions(string message)
     : base(message)
   {
     log(message);
@@ -360,14 +358,14 @@ public unsafe class PromptNumericalOptions : PromptEditorOptions
     GC.KeepAlive(this);
   }
 
-  private protected PromptNumericalOptions(OdString messageAndKeywords, OdString globalKeywords)
+  private protected PromptNumericalOptions(string messageAndKeywords, string globalKeywords)
     : base(messageAndKeywords, globalKeywords)
   {
     log(messageAndKeywords, globalKeywords);
     GC.KeepAlive(this);
   }
 
-  private protected PromptNumericalOptions(OdString message)
+  private protected PromptNumericalOptions(string message)
     : base(message)
   {
     log(message);
@@ -464,14 +462,14 @@ public sealed unsafe class PromptDoubleOptions : PromptNumericalOptions
   /// <summary>
   /// Derived constructors log their arguments again after the base constructors have logged them.
   /// </summary>
-  public PromptDoubleOptions(OdString messageAndKeywords, OdString globalKeywords) :
+  public PromptDoubleOptions(string messageAndKeywords, string globalKeywords) :
     base(messageAndKeywords, globalKeywords)
   {
     log(messageAndKeywords, globalKeywords);
     GC.KeepAlive(this);
   }
 
-  public PromptDoubleOptions(OdString message)
+  public PromptDoubleOptions(string message)
     : base(message)
   {
     log(message);
@@ -504,14 +502,14 @@ public sealed class PromptDistanceOptions : PromptNumericalOptions
   Point3d m_basePoint;
   bool m_useBasePoint;
 
-  public PromptDistanceOptions(OdString messageAndKeywords, OdString globalKeywords) :
+  public PromptDistanceOptions(string messageAndKeywords, string globalKeywords) :
     base(messageAndKeywords, globalKeywords)
   {
     log(messageAndKeywords, globalKeywords);
     GC.KeepAlive(this);
   }
 
-  public PromptDistanceOptions(OdString message) :
+  public PromptDistanceOptions(string message) :
     base(message)
   {
     log(message);
@@ -597,14 +595,14 @@ public class PromptCornerOptions : PromptEditorOptions
   /// The point passed to the constructor is kept until BasePoint replaces it.
   /// </summary>
   Point3d m_basePoint;
-  public PromptCornerOptions(OdString messageAndKeywords, OdString globalKeywords, Point3d basePoint) :
+  public PromptCornerOptions(string messageAndKeywords, string globalKeywords, Point3d basePoint) :
     base(messageAndKeywords, globalKeywords)
   {
     log(messageAndKeywords, globalKeywords, basePoint);
     m_basePoint = basePoint;
   }
 
-  public PromptCornerOptions(OdString message, Point3d basePoint) :
+  public PromptCornerOptions(string message, Point3d basePoint) :
     base(message)
   {
     log(message, basePoint);
@@ -694,13 +692,13 @@ public class PromptCornerOptions : PromptEditorOptions
 /// </summary>
 public class PromptPointOptions : PromptCornerOptions
 {
-  public PromptPointOptions(OdString messageAndKeywords, OdString globalKeywords) :
+  public PromptPointOptions(string messageAndKeywords, string globalKeywords) :
     base(messageAndKeywords, globalKeywords, new Point3d(0, 0, 0))
   {
     log(messageAndKeywords, globalKeywords);
   }
 
-  public PromptPointOptions(OdString message) :
+  public PromptPointOptions(string message) :
     base(message, new Point3d(0, 0, 0))
   {
     log(message);
@@ -734,8 +732,8 @@ public sealed partial class PromptSelectionOptions
   bool m_everythingInAperture;
   bool m_forceSubSelections;
   KeywordCollection m_keywords;
-  OdString m_msgAdding;
-  OdString m_msgRemoval;
+  string m_msgAdding;
+  string m_msgRemoval;
   bool m_prepareOptionalDetails;
   bool m_rejectObjectInNonCurrentSpace;
   bool m_rejectObjectsOnLockedLayers;
