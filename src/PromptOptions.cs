@@ -347,29 +347,23 @@ public unsafe class PromptNumericalOptions : PromptEditorOptions
     : base(promptString, initGetFlags, pKeywords, defVal)
   {
     log(new string(promptString), initGetFlags, new string(pKeywords), defVal);
-    // Keeps this object reachable until the constructor finishes, after the base constructors have
-    // run.
-    GC.KeepAlive(this);
   }
   private protected PromptNumericalOptions(char* promptString, int initGetFlags, char* pKeywords)
     : base(promptString, initGetFlags, pKeywords)
   {
     log(new string(promptString), initGetFlags, new string(pKeywords));
-    GC.KeepAlive(this);
   }
 
   private protected PromptNumericalOptions(string messageAndKeywords, string globalKeywords)
     : base(messageAndKeywords, globalKeywords)
   {
     log(messageAndKeywords, globalKeywords);
-    GC.KeepAlive(this);
   }
 
   private protected PromptNumericalOptions(string message)
     : base(message)
   {
     log(message);
-    GC.KeepAlive(this);
   }
 
   /// <summary>
@@ -466,14 +460,12 @@ public sealed unsafe class PromptDoubleOptions : PromptNumericalOptions
     base(messageAndKeywords, globalKeywords)
   {
     log(messageAndKeywords, globalKeywords);
-    GC.KeepAlive(this);
   }
 
   public PromptDoubleOptions(string message)
     : base(message)
   {
     log(message);
-    GC.KeepAlive(this);
   }
 
   /// <summary>
@@ -506,14 +498,12 @@ public sealed class PromptDistanceOptions : PromptNumericalOptions
     base(messageAndKeywords, globalKeywords)
   {
     log(messageAndKeywords, globalKeywords);
-    GC.KeepAlive(this);
   }
 
   public PromptDistanceOptions(string message) :
     base(message)
   {
     log(message);
-    GC.KeepAlive(this);
   }
 
   public Point3d BasePoint
@@ -772,7 +762,6 @@ public sealed partial class PromptSelectionOptions
     // The parsed collection replaces the old one; it is not merged with it. Any reference taken
     // earlier from Keywords still points to the old collection.
     m_keywords = parser.Keywords;
-    GC.KeepAlive(this);
   }
 
   public bool AllowDuplicates
@@ -841,13 +830,11 @@ public sealed partial class PromptSelectionOptions
       // Handlers are combined into a multicast delegate. Adding the same handler twice makes it
       // run twice, and each removal takes off one instance.
       this.m_keywordInputEvent += value;
-      GC.KeepAlive(this);
     }
     remove
     {
       log(value);
       this.m_keywordInputEvent -= value;
-      GC.KeepAlive(this);
     }
   }
 
@@ -984,13 +971,11 @@ public sealed partial class PromptSelectionOptions
       // Same multicast rules as KeywordInput. Removing a handler that was never added leaves the
       // list unchanged.
       this.m_unknownInputEvent += value;
-      GC.KeepAlive(this);
     }
     remove
     {
       log(value);
       this.m_unknownInputEvent -= value;
-      GC.KeepAlive(this);
     }
   }
 }
