@@ -167,11 +167,10 @@ public unsafe abstract class PromptEditorOptions : PromptOptions
       throwIfReadOnly();
       // The bit is cleared first and set again only when requested. Setting false therefore always
       // clears it, whatever its earlier state.
-      int flags = m_iFlags & ~PromptEditorOptionsInternal.kGetArbitrary;
-      m_iFlags = flags;
+      m_iFlags &= ~PromptEditorOptionsInternal.kGetArbitrary;
       if (value)
       {
-        m_iFlags = flags | PromptEditorOptionsInternal.kGetArbitrary;
+        m_iFlags |= PromptEditorOptionsInternal.kGetArbitrary;
       }
     }
   }
@@ -192,12 +191,11 @@ public unsafe abstract class PromptEditorOptions : PromptOptions
     set
     {
       throwIfReadOnly();
-      int flags = m_iFlags & ~PromptEditorOptionsInternal.kGetNegative;
-      m_iFlags = flags;
+      m_iFlags &= ~PromptEditorOptionsInternal.kGetNegative;
       // Inverted sense: the bit is set only when negatives are to be refused.
       if (!value)
       {
-        m_iFlags = flags | PromptEditorOptionsInternal.kGetNegative;
+        m_iFlags |= PromptEditorOptionsInternal.kGetNegative;
       }
     }
   }
@@ -217,12 +215,11 @@ public unsafe abstract class PromptEditorOptions : PromptOptions
     set
     {
       throwIfReadOnly();
-      int flags = m_iFlags & ~PromptEditorOptionsInternal.kGetNone;
-      m_iFlags = flags;
+      m_iFlags &= ~PromptEditorOptionsInternal.kGetNone;
       // Inverted sense: the bit is set only when empty input is refused.
       if (!value)
       {
-        m_iFlags = flags | PromptEditorOptionsInternal.kGetNone;
+        m_iFlags |= PromptEditorOptionsInternal.kGetNone;
       }
     }
   }
@@ -243,12 +240,11 @@ public unsafe abstract class PromptEditorOptions : PromptOptions
     set
     {
       throwIfReadOnly();
-      int flags = m_iFlags & ~PromptEditorOptionsInternal.kGetZero;
-      m_iFlags = flags;
+      m_iFlags &= ~PromptEditorOptionsInternal.kGetZero;
       // Inverted sense: the bit is set only when zero is refused.
       if (!value)
       {
-        m_iFlags = flags | PromptEditorOptionsInternal.kGetZero;
+        m_iFlags |= PromptEditorOptionsInternal.kGetZero;
       }
     }
   }
@@ -265,11 +261,10 @@ public unsafe abstract class PromptEditorOptions : PromptOptions
     set
     {
       throwIfReadOnly();
-      int flags = m_iFlags & ~PromptEditorOptionsInternal.kGetLimitedDist;
-      m_iFlags = flags;
+      m_iFlags &= ~PromptEditorOptionsInternal.kGetLimitedDist;
       if (value)
       {
-        m_iFlags = flags | PromptEditorOptionsInternal.kGetLimitedDist;
+        m_iFlags |= PromptEditorOptionsInternal.kGetLimitedDist;
       }
     }
   }
@@ -286,11 +281,10 @@ public unsafe abstract class PromptEditorOptions : PromptOptions
     set
     {
       throwIfReadOnly();
-      int flags = m_iFlags & ~PromptEditorOptionsInternal.kGetOnly2d;
-      m_iFlags = flags;
+      m_iFlags &= ~PromptEditorOptionsInternal.kGetOnly2d;
       if (value)
       {
-        m_iFlags = flags | PromptEditorOptionsInternal.kGetOnly2d;
+        m_iFlags |= PromptEditorOptionsInternal.kGetOnly2d;
       }
     }
   }
@@ -310,11 +304,10 @@ public unsafe abstract class PromptEditorOptions : PromptOptions
     set
     {
       throwIfReadOnly();
-      int flags = m_iFlags & ~PromptEditorOptionsInternal.kDashedLine;
-      m_iFlags = flags;
+      m_iFlags &= ~PromptEditorOptionsInternal.kDashedLine;
       if (value)
       {
-        m_iFlags = flags | PromptEditorOptionsInternal.kDashedLine;
+        m_iFlags |= PromptEditorOptionsInternal.kDashedLine;
       }
     }
   }
