@@ -123,16 +123,16 @@ public unsafe abstract class PromptEditorOptions : PromptOptions
     : base(messageAndKeywords, globalKeywords)
   {
     log(messageAndKeywords, globalKeywords);
-    // A value of 1 sets only bit 0. So empty input is rejected, while zero and negative values are
-    // accepted and every other option is off.
-    m_iFlags = 1;
+    // Only kGetNone is set. So empty input is rejected, while zero and negative values are accepted
+    // and every other option is off.
+    m_iFlags = PromptEditorOptionsInternal.kGetNone;
   }
 
   protected internal PromptEditorOptions(string message)
     : base(message)
   {
     log(message);
-    m_iFlags = 1;
+    m_iFlags = PromptEditorOptionsInternal.kGetNone;
   }
 
   internal PromptEditorOptions(char* promptString, int initGetFlags, char* pKeywords, object defVal)
